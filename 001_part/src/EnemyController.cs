@@ -3,6 +3,9 @@ using UnityEngine;
 [System.Serializable]
 public partial class EnemyController: MonoBehaviour
 {
+	public float speed;
+	public float awayfrom;
+	public GameObject currentTarget;
 
 	public EnemyController()
 	{
