@@ -152,7 +152,7 @@ public partial class EnemyController: MonoBehaviour
 		animation.Play("walk");
 		// Direction points from target to self, hence the negation when translating.
 		var direction = (transform.position - obj.transform.position).normalized;
-		transform.Translate(-direction * speed * Time.deltaTime);
+		transform.Translate(-direction * speed * Time.deltaTime, Space.World);
 		self.facePlayer(obj);
 	}
 

@@ -43,10 +43,10 @@ public class Menu : MonoBehaviour {
 		// right after Confirm still sees the old confirmedUserName. A first Confirm with a new
 		// name shows the warning, and a second press is needed to load the level.
 		if(changeUserName){
-			confirmedUserName = userName;
+			GUImenu.confirmedUserName = userName;
 			userName = "";
 			userNameMessage = "";
-			settingsConfirmation = "Username changed to " + confirmedUserName;
+			settingsConfirmation = "Username changed to " + GUImenu.confirmedUserName;
 			changeUserName = false;
 		}
 	}
@@ -69,9 +69,9 @@ public class Menu : MonoBehaviour {
 		{
 			// Jumps to the character page only when both the name and the fighter are missing. If
 			// just one is missing, pressing Play does nothing.
-			if(confirmedUserName != "" && selectedPlayableCharacter != null){
+			if(GUImenu.confirmedUserName != "" && GUImenu.selectedPlayableCharacter != null){
 				Application.LoadLevel("FightingSceneTest");
-			}else if(confirmedUserName == "" && !selectedPlayableCharacter){
+			}else if(GUImenu.confirmedUserName == "" && !GUImenu.selectedPlayableCharacter){
 				currentPage = Pages.characterSelect;
 				userNameMessage = "Please enter a username and select a character to play as";
 			}
@@ -100,18 +100,18 @@ public class Menu : MonoBehaviour {
 			changeUserName = true;
 			// Both checks run before Update copies userName, so they test the previously confirmed
 			// name.
-			if(confirmedUserName != "" && selectedPlayableCharacter != null){
+			if(GUImenu.confirmedUserName != "" && GUImenu.selectedPlayableCharacter != null){
 				Application.LoadLevel("FightingSceneTest");
 			}else{
 				// Each later check overwrites the message, so the last one that matches is the one
 				// shown. The combined message must therefore stay last.
-				if(confirmedUserName == ""){
+				if(GUImenu.confirmedUserName == ""){
 					userNameMessage = "Please enter a username in the settings";
 				}
-				if(!selectedPlayableCharacter){
+				if(!GUImenu.selectedPlayableCharacter){
 					userNameMessage = "Please select a character to play as";
 				}
-				if(confirmedUserName == "" && !selectedPlayableCharacter){
+				if(GUImenu.confirmedUserName == "" && !GUImenu.selectedPlayableCharacter){
 					userNameMessage = "Please enter a username in the settings and select a character to play as";
 				}
 			}
@@ -129,13 +129,13 @@ public class Menu : MonoBehaviour {
 		
 		if(GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.60f, Screen.width * 0.2f, Screen.height * 0.20f), "Lion"))
 		{
-			selectedPlayableCharacter = lion;
+			GUImenu.selectedPlayableCharacter = lion;
 			
 		}
 		
 		if(GUI.Button(new Rect(Screen.width * 0.2f, Screen.height * 0.60f, Screen.width * 0.2f, Screen.height * 0.20f), "Brute"))
 		{
-			selectedPlayableCharacter = brute;
+			GUImenu.selectedPlayableCharacter = brute;
 			
 		}
 	}

@@ -122,13 +122,13 @@ namespace UnityEngine
 			return components.OfType<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray();
 		}
 
-		/// <summary>Finds a scene object by name, or by a path "root/child" from a root object.</summary>
+		/// <summary>Finds a scene object by name, or by a path "a/b" (from a root object if it starts with "/").</summary>
 		public static GameObject Find(string name)
 		{
-			string[] path = name.Split(new[] { '/' }, 2);
+			string[] path = name.TrimStart('/').Split(new[] { '/' }, 2);
 			foreach (GameObject g in Engine.scene)
 			{
-				if (g.destroyed || g.name != path[0] || (path.Length > 1 && g.transform.parent != null))
+				if (g.destroyed || g.name != path[0] || (name.StartsWith("/") && g.transform.parent != null))
 					continue;
 				if (path.Length == 1)
 					return g;
