@@ -157,7 +157,7 @@ public class FightCompletion : MonoBehaviour {
 
 	/// <summary>
 	/// If there is no draw, the loser is any network player whose name differs from the winner;
-	/// offline, the loser is always "Enemy".
+	/// offline, the loser is "Enemy" unless "Enemy" won, and then it is the player.
 	/// </summary>
 	[RPC]
 	void CheckLoser()
@@ -180,7 +180,7 @@ public class FightCompletion : MonoBehaviour {
 		}
 		else
 		{
-			overallLoser = "Enemy";
+			overallLoser = overallWinner == "Enemy" ? GUImenu.confirmedUserName : "Enemy";
 		}
 	}
 

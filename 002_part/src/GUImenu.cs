@@ -106,6 +106,7 @@ public class GUImenu : MonoBehaviour {
 		networkPlayers = new List<NetworkPlayer>();
 		networkPlayersNames = new List<string>();
 		networkPlayersSelectedCharacterGameObject = new List<GameObject>();
+		FightCompletion.roundNumber = 0;
 		}
 	
 	void OnGUI(){
@@ -368,7 +369,7 @@ public class GUImenu : MonoBehaviour {
 
 		//textfield entry of rounds
 		numberOfRoundsString = GUI.TextField(new Rect(Screen.width*0.15f, Screen.height*0.38f, Screen.width*0.1f, Screen.height*0.1f), numberOfRoundsString, 2);
-		numberOfRoundsString = Regex.Replace(numberOfRoundsString, "[^0-9 ]", string.Empty);
+		numberOfRoundsString = Regex.Replace(numberOfRoundsString, "[^0-9]", string.Empty);
 		if(numberOfRoundsString != string.Empty && int.Parse(numberOfRoundsString) > 5){
 			numberOfRoundsString = "5";
 		}
@@ -382,7 +383,7 @@ public class GUImenu : MonoBehaviour {
 		
 		//textfield entry of wagers
 		numberOfWagers = GUI.TextField(new Rect(Screen.width*0.15f, Screen.height*0.135f, Screen.width*0.1f, Screen.height*0.1f), numberOfWagers, 2);
-		numberOfWagers = Regex.Replace(numberOfWagers, "[^0-9 ]", string.Empty);
+		numberOfWagers = Regex.Replace(numberOfWagers, "[^0-9]", string.Empty);
 		if(numberOfWagers != string.Empty && int.Parse(numberOfWagers) > 8){
 			numberOfWagers = "7";
 		}
@@ -543,7 +544,7 @@ public class GUImenu : MonoBehaviour {
 		GUI.Box(new Rect (Screen.width*0.01f,Screen.height*0.26f,Screen.width*0.38f,Screen.height*0.1f),"Number of rounds");
 		
 		numberOfRoundsString = GUI.TextField(new Rect(Screen.width*0.15f, Screen.height*0.38f, Screen.width*0.1f, Screen.height*0.1f), numberOfRoundsString, 2);
-		numberOfRoundsString = Regex.Replace(numberOfRoundsString, "[^0-9 ]", string.Empty);
+		numberOfRoundsString = Regex.Replace(numberOfRoundsString, "[^0-9]", string.Empty);
 		if(numberOfRoundsString != string.Empty && int.Parse(numberOfRoundsString) > 5){
 			numberOfRoundsString = "5";
 		}
@@ -557,7 +558,7 @@ public class GUImenu : MonoBehaviour {
 		
 		//textfield entry of wagers
 		numberOfWagers = GUI.TextField(new Rect(Screen.width*0.15f, Screen.height*0.135f, Screen.width*0.1f, Screen.height*0.1f), numberOfWagers, 2);
-		numberOfWagers = Regex.Replace(numberOfWagers, "[^0-9 ]", string.Empty);
+		numberOfWagers = Regex.Replace(numberOfWagers, "[^0-9]", string.Empty);
 		if(numberOfWagers != string.Empty && int.Parse(numberOfWagers) > 8){
 			numberOfWagers = "7";
 		}
