@@ -68,10 +68,14 @@ public static class Levels
 		f.AddComponent<Collider>().size = new Vector3(2, 2, 2);
 		f.AddComponent<AudioSource>();
 		f.AddComponent<Stats>();
-		f.AddComponent<CharacterControls>().soundEffects = Sounds(name, 3);
+		GameObject ray = Make("raycast object", f);
+		var controls = f.AddComponent<CharacterControls>();
+		controls.soundEffects = Sounds(name, 3);
+		controls.raycastObject = ray;
 		var ai = f.AddComponent<EnemyAI>();
 		ai.enabled = false;
 		ai.soundEffects = Sounds(name, 4);
+		ai.raycastObject = ray;
 		var hands = f.AddComponent<CharacterHands>();
 		var original = f.AddComponent<OriginalGameObjectName>();
 		original.originalModel = f;
@@ -79,7 +83,6 @@ public static class Levels
 		f.AddComponent<NetworkView>();
 		f.AddComponent<DisableNetworkRenderer>();
 		f.AddComponent<CharacterNameGUI>();
-		Make("raycast object", f);
 		hands.leftHand = Hand(f, "left hand", -0.6f);
 		hands.rightHand = Hand(f, "right hand", 0.6f);
 		return f;

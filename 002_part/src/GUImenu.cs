@@ -524,6 +524,11 @@ public class GUImenu : MonoBehaviour {
 			state = 5;
 		}
 
+		//button to change state to go to the internet (master server) screen
+		if(GUI.Button(new Rect(Screen.width*0.1f, Screen.height*0.4f, Screen.width*0.3f, Screen.height*0.2f), "Internet")) {
+			state = 6;
+		}
+
 		//returning to main menu from choice screen, destroying temporary spinning characters as well
 		if(GUI.Button(new Rect(Screen.width*0.1f, Screen.height*0.6f, Screen.width*0.3f, Screen.height*0.2f), "Return")) {
 			multiplayerGame = false;
