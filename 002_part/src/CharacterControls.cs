@@ -330,6 +330,7 @@ public class CharacterControls : MonoBehaviour{
 		GameObject temp = GameObject.Find(characterName);
 		EnableFistColliders(ani_names[AnimationNumberToPlay]);
 		temp.GetComponent<CharacterControls>().isAttacking = true;
+		temp.GetComponent<Stats>().strength = temp.GetComponent<Stats>().defaultStrength * (AnimationNumberToPlay >= 4 ? 2 : 1);
 		temp.animation[ani_names[AnimationNumberToPlay]].speed = hitReactionSpeedNetwork;
 		temp.animation.CrossFade( ani_names[AnimationNumberToPlay] );
 		print (temp.animation.IsPlaying(ani_names[AnimationNumberToPlay]));
@@ -448,14 +449,14 @@ public class FistCollision : MonoBehaviour{
 	
 	void OnTriggerExit(Collider hit){		
 		// Damage is applied on exit, and the enemy is matched by name. Because DoDamage disables
-		// the collider, one swing damages at most once.
+		// the collider, one swing damages at most once. Online only the fist's owner sends it.
 		if (parent.GetComponent<CharacterControls>().isAttacking && collider.enabled && !GameObject.FindWithTag("MainCamera").GetComponent<CharacterSpawn>().showWinner)
 		{
 			if (hit.gameObject.name == parent.GetComponent<CharacterControls>().enemy.name)
 			{
 				if(Network.peerType == NetworkPeerType.Disconnected)
 					DoDamage(hit.transform.name);
-				else
+				else if(networkView.isMine)
 					networkView.RPC("DoDamage", RPCMode.All, hit.transform.name);
 			}
 		}

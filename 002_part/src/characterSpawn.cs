@@ -187,7 +187,7 @@ public class CharacterSpawn : MonoBehaviour{
 			}
 			else
 			{
-				networkView.RPC("LoadWinningLevel",RPCMode.All);
+				LoadWinningLevel();
 			}
 		}
 	}

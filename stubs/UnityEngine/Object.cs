@@ -70,9 +70,10 @@ namespace UnityEngine
 				Engine.doomed.Add(obj);
 		}
 
+		/// <summary>The scene's objects of a type, the newest first.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			var found = Engine.scene.Where(g => !g.destroyed).SelectMany(g => new Object[] { g }.Concat(g.components)).Where(type.IsInstanceOfType).ToArray();
+			var found = Engine.scene.AsEnumerable().Reverse().Where(g => !g.destroyed).SelectMany(g => new Object[] { g }.Concat(g.components)).Where(type.IsInstanceOfType).ToArray();
 			Array result = Array.CreateInstance(type, found.Length);
 			Array.Copy(found, result, found.Length);
 			return (Object[])result;
