@@ -12,7 +12,7 @@ public class FightTests
 		return game;
 	}
 
-	/// <summary>Punches until the level changes or the round is won; the enemy's lowest health is kept.</summary>
+	/// <summary>Punches, where the button is drawn, until done.</summary>
 	static void PunchUntil(Game game, System.Func<bool> done)
 	{
 		for (int i = 0; i < 200 && !done(); i++)
@@ -36,13 +36,13 @@ public class FightTests
 		game.Do("hold Towards 1");
 		Assert.True(bob.transform.position.x > x + 100);
 		float lowest = 200;
-		PunchUntil(game, () => { lowest = Mathf(lowest, bob); return Engine.loadedLevel == 2; });
+		PunchUntil(game, () => { lowest = Lowest(lowest, bob); return Engine.loadedLevel == 2; });
 		Assert.True(lowest < 200, "the enemy never hit back");
 		Assert.Equal(2, FightCompletion.roundNumber);
 		Assert.All(FightCompletion.winners, w => Assert.Contains(w, new[] { "Bob", "Enemy" }));
 	}
 
-	static float Mathf(float lowest, GameObject fighter)
+	static float Lowest(float lowest, GameObject fighter)
 	{
 		return fighter ? System.Math.Min(lowest, fighter.GetComponent<Stats>().actualHealth) : lowest;
 	}

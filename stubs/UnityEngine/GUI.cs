@@ -11,7 +11,10 @@ namespace UnityEngine
 	{
 		public string kind, text;
 		public Rect rect;
-		public override string ToString() { return kind + ": " + Regex.Replace(text, @"\s+", " ").Trim(); }
+		public override string ToString() { return kind + ": " + Flat(text); }
+
+		/// <summary>The text on one line, its line breaks and runs of spaces made single spaces.</summary>
+		internal static string Flat(string text) { return Regex.Replace(text, @"\s+", " ").Trim(); }
 	}
 
 	public static class GUI
@@ -56,7 +59,7 @@ namespace UnityEngine
 
 		static bool Same(string text, string label)
 		{
-			return Regex.Replace(text, @"\s+", " ").Trim() == Regex.Replace(label, @"\s+", " ").Trim();
+			return Control.Flat(text) == Control.Flat(label);
 		}
 
 		internal static void Begin()
