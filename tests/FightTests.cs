@@ -124,11 +124,13 @@ public class FightTests
 	}
 
 	[Fact]
-	public void BackReturnsToTheMenu()
+	public void BackReturnsToTheMenuAndANewFightStartsAtRoundOne()
 	{
-		var game = Fight(1);
+		var game = Fight(2);
+		FightCompletion.roundNumber = 1;
 		game.Do("click Back");
 		Assert.Equal(0, Engine.loadedLevel);
+		Assert.Equal(0, FightCompletion.roundNumber);
 		Assert.True(Game.Shows("Button: Play"));
 	}
 
