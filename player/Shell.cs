@@ -65,7 +65,7 @@ public class Shell
 				{
 					Animation a = r.animation;
 					AnimationState clip = a ? a.clips.FirstOrDefault(c => a.IsPlaying(c.name)) : null;
-					output.WriteLine("{0} [{1}] at {2}{3}", r.name, r.tag, r.transform.position, clip != null ? " playing " + clip.name : "");
+					output.WriteLine("{0} [{1}] at {2} facing {3}{4}", r.name, r.tag, r.transform.position, r.transform.forward, clip != null ? " playing " + clip.name : "");
 				}
 				return true;
 			case "quit":
