@@ -53,11 +53,17 @@ public class Game
 
 	public static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
+	/// <summary>From the main menu to the single-player setup, named, as Lion.</summary>
+	public void ToSetup(string name)
+	{
+		Do("click Play", "type 1 " + name, "click Choose Lion Character", "click Confirm name + selection");
+	}
+
 	/// <summary>From the main menu into the fight, as Lion, with the rounds and wagers (for the loser) given.</summary>
 	public void StartFight(string name, int rounds, params string[] wagers)
 	{
-		Do("click Play", "type 1 " + name, "click Choose Lion Character", "click Confirm name + selection",
-			"type 1 " + rounds, "type 2 " + wagers.Length, "click Confirm amount");
+		ToSetup(name);
+		Do("type 1 " + rounds, "type 2 " + wagers.Length, "click Confirm amount");
 		for (int i = 0; i < wagers.Length; i++)
 			Do("type " + (i + 3) + " " + wagers[i]);
 		Do("click Play game");

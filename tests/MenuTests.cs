@@ -62,8 +62,8 @@ public class MenuTests
 	public void SinglePlayerSetupPlaysAndGoesBack()
 	{
 		var game = new Game();
-		game.Do("click Play", "type 1 Bob", "click Choose Lion Character", "click Confirm name + selection",
-			"type 1 3", "type 2 2", "click Confirm amount", "type 3 sings", "click W 1");
+		game.ToSetup("Bob");
+		game.Do("type 1 3", "type 2 2", "click Confirm amount", "type 3 sings", "click W 1");
 		Assert.Equal(new[] { "sings", "Insert Wager" }, FightCompletion.wagers);
 		Assert.Equal(new[] { "winner", "loser" }, FightCompletion.wagersPerson);
 		Assert.True(Game.Shows("Button: [W]"));
@@ -82,7 +82,7 @@ public class MenuTests
 	public void RoundsAndWagersFieldsTakeDigitsOnly(string rounds, string shownRounds, string wagers, string shownWagers)
 	{
 		var game = new Game();
-		game.Do("click Play", "type 1 Bob", "click Choose Lion Character", "click Confirm name + selection");
+		game.ToSetup("Bob");
 		game.Do("type 1 " + rounds, "type 2 " + wagers);
 		Assert.Equal(new[] { "TextField: " + shownRounds, "TextField: " + shownWagers }, GUI.drawn.FindAll(c => c.kind == "TextField").ConvertAll(c => c.ToString()));
 		game.Do("click Confirm amount");
