@@ -32,6 +32,7 @@ public class FightTests
 		Assert.Equal("ImageTargetPlayer", bob.transform.root.name);
 		Assert.Equal("ImageTargetEnemy", enemy.transform.root.name);
 		Assert.True(Game.Shows("Label: Bob") && Game.Shows("Label: Enemy") && Game.Shows("Box: Bob") && Game.Shows("Box: Enemy"));
+		Assert.True(GUI.drawn.Find(c => c.ToString() == "Box: Bob").rect.y > Screen.height / 2, "the camera looks down on the fighters, so their names stand low");
 		float x = bob.transform.position.x;
 		game.Do("hold Towards 1");
 		Assert.True(bob.transform.position.x > x + 100);
@@ -66,6 +67,22 @@ public class FightTests
 		Assert.False(Game.Shows("Box: The winner of the round is: Bob"));
 		Assert.True(Game.Shows("Button: Left punch"));
 		Assert.Equal(1, Engine.loadedLevel);
+	}
+
+	[Fact]
+	public void TowardsAndAwayStopAtTheRangeAndBeforeTheEnemy()
+	{
+		var game = Fight(1);
+		game.Do("wait 1.2");
+		GameObject bob = GameObject.Find("Bob"), enemy = GameObject.Find("Enemy");
+		enemy.GetComponent<EnemyAI>().gameBegan = false;
+		game.Do("hold Towards 6");
+		Assert.InRange(bob.transform.position.x, 99, 105);
+		game.Do("hold Away 9");
+		Assert.InRange(bob.transform.position.x, -705, -699);
+		enemy.transform.position = new Vector3(-550, 0, 0);
+		game.Do("hold Towards 3");
+		Assert.InRange(enemy.transform.position.x - bob.transform.position.x, 20, 60);
 	}
 
 	[Fact]

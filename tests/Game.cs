@@ -49,6 +49,18 @@ public class Game
 		return true;
 	}
 
+	/// <summary>Types the commands; the errors that the log gained meanwhile.</summary>
+	public string[] ErrorsFrom(params string[] commands)
+	{
+		long start = File.Exists(Engine.logPath) ? new FileInfo(Engine.logPath).Length : 0;
+		Do(commands);
+		using (var log = new FileStream(Engine.logPath, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
+		{
+			log.Seek(start, SeekOrigin.Begin);
+			return new StreamReader(log).ReadToEnd().Split('\n').Where(line => line.Contains(" Error: ")).ToArray();
+		}
+	}
+
 	public static bool Shows(string control) { return GUI.drawn.Any(c => c.ToString() == control); }
 
 	public static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }

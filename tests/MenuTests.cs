@@ -27,7 +27,8 @@ public class MenuTests
 	public void SettingsChooseACharacterAndConfirmAName()
 	{
 		var game = new Game();
-		game.Do("click Settings", "type 1 abcdefghijklmnopqrst", "click Choose Lion Character");
+		Assert.Empty(game.ErrorsFrom("click Settings"));
+		game.Do("type 1 abcdefghijklmnopqrst", "click Choose Lion Character");
 		Assert.True(Game.Shows("TextField: abcdefghijklmno"));
 		Assert.True(Game.Shows("Label: Selected Character: Lion"));
 		Assert.Equal("lion skin", GUImenu.currentskin.name);

@@ -10,10 +10,12 @@ public class SceneTests
 		var game = new Game("Menu");
 		game.Do("click Play");
 		Assert.True(Game.Shows("Label: Please enter a username and select a character to play as"));
-		game.Do("type 1 Ann Lee Smith Jones", "click Lion", "click Confirm name + selection");
+		game.Do("type 1 Ann Lee Smith Jones", "click Confirm name + selection");
 		Assert.True(Game.Shows("Label: Username changed to Ann Lee Sm"));
+		game.Do("click Confirm name + selection");
+		Assert.True(Game.Shows("Label: Please select a character to play as"));
 		Assert.Equal("Ann Lee Sm", GUImenu.confirmedUserName);
-		game.Do("click Confirm name + selection", "see imagePlayer", "see imageEnemy");
+		game.Do("click Lion", "click Confirm name + selection", "see imagePlayer", "see imageEnemy");
 		Assert.Equal(1, Engine.loadedLevel);
 		Assert.Equal("Lion", Game.Get<OriginalGameObjectName>("Ann Lee Sm").originalName);
 		Assert.True(GameObject.Find("Enemy"));

@@ -115,6 +115,9 @@ public class CharacterControls : MonoBehaviour{
 							towardspressed = true;
 							transform.LookAt (enemy.transform);
 						}
+						else{
+							towardspressed = false;
+						}
 					}
 					else{
 						// RepeatButton is true only while held, so releasing it stops movement on
@@ -133,6 +136,9 @@ public class CharacterControls : MonoBehaviour{
 								}
 									awaypressed = true;
 									transform.LookAt (away.transform);
+								}
+								else{
+									awaypressed = false;
 								}
 							}
 							else{

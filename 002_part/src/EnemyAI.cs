@@ -88,7 +88,7 @@ public class EnemyAI : MonoBehaviour
 				moveTowardsTarget();
 			}
 			
-			if((!nearTarget () && !nearHome() && !isAttacking()) || !player.collider.enabled)
+			if((!nearTarget () && !nearHome() && !isAttacking()) || (!player.collider.enabled && !nearHome()))
 			{
 				moveTowardsHome();
 			}

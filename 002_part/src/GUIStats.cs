@@ -42,9 +42,9 @@ public class GUIStats : MonoBehaviour
 				float health = characters[i].GetComponent<Stats>().actualHealth; // character's health
 				float maxHealth = characters[i].GetComponent<Stats>().totalHealth;
 				GUI.DrawTexture(new Rect(Screen.width - 250, Screen.height * (0.01f + 0.1f * i), 240, Screen.height * 0.05f), healthBoarder);
-				// The group width is the raw health value, so the 200-pixel bar is clipped to that
-				// many pixels. With 80 health, 80 pixels show, whatever maxHealth is.
-				GUI.BeginGroup(new Rect(Screen.width - 240, Screen.height * (0.024f + 0.1f * i), health, Screen.height * 0.04f));
+				// The group width is health's share of maxHealth, so the 200-pixel bar is clipped to
+				// that share. With 80 of 200 health, 80 pixels show.
+				GUI.BeginGroup(new Rect(Screen.width - 240, Screen.height * (0.024f + 0.1f * i), health / maxHealth * 200, Screen.height * 0.04f));
 				GUI.DrawTexture(new Rect(0,0, 200, Screen.height * 0.025f), healthTexture);
 				GUI.EndGroup();
 				GUI.Label(new Rect(Screen.width - 240, Screen.height * (-0.01f + 0.1f * i), 230, Screen.height * 0.1f), characters[i].name);

@@ -193,7 +193,9 @@ public class GUImenu : MonoBehaviour {
 			if(GUI.Button(new Rect(Screen.width*0.25f, Screen.height*0.495f, Screen.width*0.5f, Screen.height*0.15f), "Settings")) {
 				state = 1;
 				settings = true;
-				InstantTempGameCharacters(spinningCharacter, spinningCharacterString);
+				if (selectedPlayableCharacter != null){
+					InstantTempGameCharacters(spinningCharacter, spinningCharacterString);
+				}
 			}
 
 			//to enter multiplayer choice menu, this has the side effect of also clearing the wagers to ensure nothing happens when doing wagers later
@@ -246,7 +248,9 @@ public class GUImenu : MonoBehaviour {
 			if(GUI.Button(new Rect(Screen.width*0.25f, Screen.height*0.55f, Screen.width*0.5f, Screen.height*0.15f), "Settings")) {
 				state = 1;
 				settings = true;
-				InstantTempGameCharacters(spinningCharacter, spinningCharacterString);
+				if (selectedPlayableCharacter != null){
+					InstantTempGameCharacters(spinningCharacter, spinningCharacterString);
+				}
 			}
 			
 			//to enter multiplayer choice menu, this has the side effect of also clearing the wagers to ensure nothing happens when doing wagers later
@@ -490,7 +494,7 @@ public class GUImenu : MonoBehaviour {
 		changingValues = true;
 		if(int.Parse(numberOfWagers) > FightCompletion.wagers.Count){
 			print ("add wagers");
-			for(int x = currentAmountOfWagers; x < int.Parse (numberOfWagers); x++){
+			for(int x = FightCompletion.wagers.Count; x < int.Parse (numberOfWagers); x++){
 				FightCompletion.wagers.Add("Insert Wager");
 				FightCompletion.wagersPerson.Add("loser");
 				currentAmountOfWagers++;
@@ -662,7 +666,7 @@ public class GUImenu : MonoBehaviour {
 		
 		//start server
 		if(GUI.Button(new Rect(Screen.width*0.6f, Screen.height*0.2f, Screen.width*0.3f, Screen.height*0.2f), "Start  server")){
-			Network.InitializeServer(1, 25000, Network.HavePublicAddress());
+			Network.InitializeServer(1, 25000, !Network.HavePublicAddress());
 
 			wantingToConnect = false;
 		}
@@ -721,7 +725,7 @@ public class GUImenu : MonoBehaviour {
 						ipAddress += servers[y];
 					}
 					print("Server to connect to: " + ipAddress + "  " + ipPort);
-					Network.Connect(ipAddress,ipPort);
+					Network.Connect(servers,ipPort);
 				}
 			}
 		}
@@ -801,15 +805,15 @@ public class GUImenu : MonoBehaviour {
 	//what happens when the user connects to the server side, send connected players variable
 	void OnConnectedToServer(){
 		Debug.Log ("Connected to server");
-		networkView.RPC("SendUserNameToServer", RPCMode.Server, userName, Network.player, selectedCharacter);
+		networkView.RPC("SendUserNameToServer", RPCMode.Server, confirmedUserName, Network.player, selectedCharacter);
 		state = 4;
 	}
 
 	//what happens when the server is instantiated, add client variables to server arrays
-	void OnServerInitialized(NetworkPlayer player){
+	void OnServerInitialized(){
 		print ("Server Initialized");
-		networkPlayersNames.Add(userName);
-		networkPlayers.Add (player);
+		networkPlayersNames.Add(confirmedUserName);
+		networkPlayers.Add (Network.player);
 		networkPlayersSelectedCharacterInt.Add(selectedCharacter);
 
 		//update the game object list

@@ -39,9 +39,9 @@ public class Menu : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Confirm only raises this flag. The copy happens on the next Update, so the check made
-		// right after Confirm still sees the old confirmedUserName. A first Confirm with a new
-		// name shows the warning, and a second press is needed to load the level.
+		// Confirm raises this flag only when a name was typed. The copy happens on the next Update,
+		// so the check made right after Confirm still sees the old confirmedUserName. A first
+		// Confirm with a new name shows the warning, and a second press is needed to load the level.
 		if(changeUserName){
 			GUImenu.confirmedUserName = userName;
 			userName = "";
@@ -67,11 +67,10 @@ public class Menu : MonoBehaviour {
 		// x 25%, y 30%, width 50%, height 20%.
 		if(GUI.Button(new Rect(Screen.width * 0.25f, Screen.height * 0.30f, Screen.width * 0.5f, Screen.height * 0.20f),"Play"))
 		{
-			// Jumps to the character page only when both the name and the fighter are missing. If
-			// just one is missing, pressing Play does nothing.
+			// Jumps to the character page when the name or the fighter is missing.
 			if(GUImenu.confirmedUserName != "" && GUImenu.selectedPlayableCharacter != null){
 				Application.LoadLevel("FightingSceneTest");
-			}else if(GUImenu.confirmedUserName == "" && !GUImenu.selectedPlayableCharacter){
+			}else{
 				currentPage = Pages.characterSelect;
 				userNameMessage = "Please enter a username and select a character to play as";
 			}
@@ -97,7 +96,7 @@ public class Menu : MonoBehaviour {
 		
 		if(GUI.Button(new Rect(Screen.width * 0.7f, Screen.height * 0.30f, Screen.width * 0.3f, Screen.height * 0.20f), "Confirm name + selection"))
 		{
-			changeUserName = true;
+			changeUserName = userName != "";
 			// Both checks run before Update copies userName, so they test the previously confirmed
 			// name.
 			if(GUImenu.confirmedUserName != "" && GUImenu.selectedPlayableCharacter != null){

@@ -32,16 +32,16 @@ public class NetworkConnectionHandler : MonoBehaviour {
 			if(Network.peerType == NetworkPeerType.Server){
 				// The marker name is sent first, so other peers resolve trackableTransform by name
 				// before the spawn RPC arrives.
-				networkView.RPC("FindTrackableTransform", RPCMode.Others, trackableTransform.name);
 				if(trackableTransform){
+					networkView.RPC("FindTrackableTransform", RPCMode.Others, trackableTransform.name);
 					// Index 0 is the host's slot in the menu lists and index 1 is the client's.
 					// InstantPlayersOnNetwork uses the same index to name and pick the prefab.
 					networkView.RPC("InstantPlayersOnNetwork", RPCMode.All, 0, trackableTransform.position, "server", trackableTransform.tag);
 				}
 			}
 			if(Network.peerType == NetworkPeerType.Client){
-				networkView.RPC("FindTrackableTransform", RPCMode.Others, trackableTransform.name);
 				if(trackableTransform){
+					networkView.RPC("FindTrackableTransform", RPCMode.Others, trackableTransform.name);
 					networkView.RPC("InstantPlayersOnNetwork", RPCMode.All, 1, trackableTransform.position, "client", trackableTransform.tag);
 				}
 			}

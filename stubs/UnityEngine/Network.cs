@@ -125,16 +125,27 @@ namespace UnityEngine
 				}
 				catch (Exception) { } // the listener was stopped
 			});
-			Post(() => Engine.Broadcast("OnServerInitialized", player));
+			Post(() => Engine.Broadcast("OnServerInitialized"));
+		}
+
+		/// <summary>Connects to the first of a host's addresses that is on this machine, else tries the first.</summary>
+		public static void Connect(string[] IPs, int remotePort)
+		{
+			Connect(IPs.FirstOrDefault(OnThisMachine) ?? IPs[0], remotePort);
+		}
+
+		static bool OnThisMachine(string ip)
+		{
+			IPAddress address;
+			return ip == "localhost" || (IPAddress.TryParse(ip, out address) && IPAddress.IsLoopback(address));
 		}
 
 		/// <summary>Connects to a server on this machine; any other address fails.</summary>
 		public static void Connect(string ip, int remotePort)
 		{
-			IPAddress address;
 			if (peerType != NetworkPeerType.Disconnected)
 				Debug.LogError("Can't connect: already " + peerType);
-			else if (ip != "localhost" && !(IPAddress.TryParse(ip, out address) && IPAddress.IsLoopback(address)))
+			else if (!OnThisMachine(ip))
 				Debug.LogError("Failed to connect to " + ip + ": only this machine (127.0.0.1) can be reached");
 			else
 			{
