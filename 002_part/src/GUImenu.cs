@@ -203,6 +203,7 @@ public class GUImenu : MonoBehaviour {
 				multiplayerGame = true;
 				FightCompletion.wagers.RemoveRange(0,FightCompletion.wagers.Count);
 				FightCompletion.wagersPerson.RemoveRange(0,FightCompletion.wagersPerson.Count);
+				currentAmountOfWagers = 0;
 				if(characterchosen==false || namechosen==false){
 					state = 1;
 					userName = "Insert Username";
@@ -258,6 +259,7 @@ public class GUImenu : MonoBehaviour {
 				multiplayerGame = true;
 				FightCompletion.wagers.RemoveRange(0,FightCompletion.wagers.Count);
 				FightCompletion.wagersPerson.RemoveRange(0,FightCompletion.wagersPerson.Count);
+				currentAmountOfWagers = 0;
 				if(characterchosen==false || namechosen==false){
 					state = 1;
 					userName = "Insert Username";
@@ -494,7 +496,7 @@ public class GUImenu : MonoBehaviour {
 		changingValues = true;
 		if(int.Parse(numberOfWagers) > FightCompletion.wagers.Count){
 			print ("add wagers");
-			for(int x = FightCompletion.wagers.Count; x < int.Parse (numberOfWagers); x++){
+			for(int x = currentAmountOfWagers; x < int.Parse (numberOfWagers); x++){
 				FightCompletion.wagers.Add("Insert Wager");
 				FightCompletion.wagersPerson.Add("loser");
 				currentAmountOfWagers++;
