@@ -166,7 +166,7 @@ public static class Levels
 		Make("LookAway", holder, new Vector3(x, 0, -200));
 	}
 
-	/// <summary>001_part's enemy among heroes: Alien and Robot within its range of 5, Marine beyond.</summary>
+	/// <summary>An enemy driven by EnemyController among heroes: Alien and Robot within its range of 5, Marine beyond.</summary>
 	static void EnemyScene()
 	{
 		GameObject enemy = Make("Enemy", null);
