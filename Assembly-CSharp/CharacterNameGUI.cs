@@ -7,8 +7,8 @@ public class CharacterNameGUI : MonoBehaviour {
 
 	void OnGUI()
 	{
-		Vector3 hejHopp = Camera.main.WorldToScreenPoint(transform.position);
+		Vector3 screenPosition = Camera.main.WorldToScreenPoint(transform.position);
 		// WorldToScreenPoint y grows upward and GUI y grows downward, so y is flipped.
-		GUI.Box(new Rect(hejHopp.x - Screen.width * 0.2f, Screen.height - hejHopp.y, Screen.width * 0.2f, Screen.height * 0.15f), transform.name);
+		GUI.Box(new Rect(screenPosition.x - Screen.width * 0.2f, Screen.height - screenPosition.y, Screen.width * 0.2f, Screen.height * 0.15f), transform.name);
 	}
 }
