@@ -60,10 +60,10 @@ public class CharacterControls : MonoBehaviour{
 				enemy = GameObject.FindWithTag("Enemy");
 			} else {
 				if (networkView.owner == GUImenu.networkPlayers[0]) {
-					enemy = (GameObject)GameObject.FindWithTag("MainCamera").GetComponent<CharacterSpawn>().clientCharacter;			
+					enemy = GameObject.FindWithTag("MainCamera").GetComponent<CharacterSpawn>().clientCharacter;			
 				}
 				if (networkView.owner == GUImenu.networkPlayers[1]) {
-					enemy = (GameObject)GameObject.FindWithTag("MainCamera").GetComponent<CharacterSpawn>().serverCharacter;			
+					enemy = GameObject.FindWithTag("MainCamera").GetComponent<CharacterSpawn>().serverCharacter;			
 				}
 			}
 		}
@@ -309,7 +309,6 @@ public class CharacterControls : MonoBehaviour{
 	//Function to activate character animations.
 	void PerformAnimation(string name, int animationToPlay, float hitReactionSpeedAnimation)
 	{
-		GameObject actualCharacter = GameObject.Find(name);
 		// Fist colliders are chosen by the clip name prefix "Left" or "Right". DoDamage turns them
 		// off after one hit.
 		EnableFistColliders(ani_names[animationToPlay]);
