@@ -324,21 +324,21 @@ public class CharacterControls : MonoBehaviour{
 	[RPC] void PerformNetworkWalking(string characterName, int AnimationNumberToPlay)
 	{
 		// Lookup by name assumes fighter names are unique in the scene.
-		GameObject temp = GameObject.Find(characterName);
-		temp.animation.Play(ani_names[AnimationNumberToPlay]);
+		GameObject character = GameObject.Find(characterName);
+		character.animation.Play(ani_names[AnimationNumberToPlay]);
 	}
 
 
 	//Function to activate network character animations.
 	[RPC] void PerformNetworkAnimations(string characterName, int AnimationNumberToPlay, float hitReactionSpeedNetwork)
 	{		
-		GameObject temp = GameObject.Find(characterName);
+		GameObject character = GameObject.Find(characterName);
 		EnableFistColliders(ani_names[AnimationNumberToPlay]);
-		temp.GetComponent<CharacterControls>().isAttacking = true;
-		temp.GetComponent<Stats>().strength = temp.GetComponent<Stats>().defaultStrength * (AnimationNumberToPlay >= 4 ? 2 : 1);
-		temp.animation[ani_names[AnimationNumberToPlay]].speed = hitReactionSpeedNetwork;
-		temp.animation.CrossFade( ani_names[AnimationNumberToPlay] );
-		print (temp.animation.IsPlaying(ani_names[AnimationNumberToPlay]));
+		character.GetComponent<CharacterControls>().isAttacking = true;
+		character.GetComponent<Stats>().strength = character.GetComponent<Stats>().defaultStrength * (AnimationNumberToPlay >= 4 ? 2 : 1);
+		character.animation[ani_names[AnimationNumberToPlay]].speed = hitReactionSpeedNetwork;
+		character.animation.CrossFade( ani_names[AnimationNumberToPlay] );
+		print (character.animation.IsPlaying(ani_names[AnimationNumberToPlay]));
 		StartCoroutine(waitTime(animation[ani_names[AnimationNumberToPlay]].length, characterName, hitReactionSpeedNetwork));
 	}
 
