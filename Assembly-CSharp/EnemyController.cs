@@ -18,40 +18,38 @@ public partial class EnemyController: MonoBehaviour
 	// Update is called once per frame
 	public virtual void Update()
 	{
-		var self = this;
 		// if there's no target, check if anyone is near by
 		if(currentTarget == null)
 		{
 			// A target, once set, is kept until it becomes null; it is never re-picked while
 			// alive.
-			currentTarget = self.isNearTarget();
+			currentTarget = isNearTarget();
 		}
 		// if we aren't at the target, move towards it
 		if(currentTarget != null)
 		{
-			if(!self.atTarget(currentTarget) && !self.isDying())
+			if(!atTarget(currentTarget) && !isDying())
 			{
-				self.moveTowardsTarget(currentTarget);
+				moveTowardsTarget(currentTarget);
 			}
 			// otherwise, we are at the target
-			if(self.atTarget(currentTarget) && !self.isDying() && !self.isDefending() && !self.isAttacking())
+			if(atTarget(currentTarget) && !isDying() && !isDefending() && !isAttacking())
 			{
 				// play attack animation
-				self.startAttack();
+				startAttack();
 			}
 		}
 	}
 
 	private GameObject isNearTarget()
 	{
-		var self = this;
 		var alienNear = false;
 		var robotNear = false;
 		var marineNear = false;
 		if(GameObject.FindWithTag("Alien"))
 		{
-			// Enemies within awayfrom units, inclusive, count as near; at the default 5 a hero
-			// exactly 5 units off qualifies.
+			// Heroes closer than awayfrom units count as near; at the default 5 a hero exactly
+			// 5 units off does not.
 			if(!(Vector3.Distance(transform.position, GameObject.FindWithTag("Alien").transform.position) >= awayfrom))
 			{
 				alienNear = true;
@@ -73,21 +71,21 @@ public partial class EnemyController: MonoBehaviour
 		}
 		// Combinations are tested largest first so a three-way tie is not caught by a two-way
 		// branch.
-		if(alienNear && robotNear != false && marineNear != false)
+		if(alienNear && robotNear && marineNear)
 		{
-			return self.pickOne(GameObject.FindWithTag("Alien"), GameObject.FindWithTag("Robot"), GameObject.FindWithTag("Marine"));
+			return pickOne(GameObject.FindWithTag("Alien"), GameObject.FindWithTag("Robot"), GameObject.FindWithTag("Marine"));
 		}
-		if(robotNear && marineNear != false)
+		if(robotNear && marineNear)
 		{
-			return self.pickBetween(GameObject.FindWithTag("Robot"), GameObject.FindWithTag("Marine"));
+			return pickBetween(GameObject.FindWithTag("Robot"), GameObject.FindWithTag("Marine"));
 		}
-		if(alienNear && marineNear != false)
+		if(alienNear && marineNear)
 		{
-			return self.pickBetween(GameObject.FindWithTag("Alien"), GameObject.FindWithTag("Marine"));
+			return pickBetween(GameObject.FindWithTag("Alien"), GameObject.FindWithTag("Marine"));
 		}
-		if(alienNear && robotNear != false)
+		if(alienNear && robotNear)
 		{
-			return self.pickBetween(GameObject.FindWithTag("Alien"), GameObject.FindWithTag("Robot"));
+			return pickBetween(GameObject.FindWithTag("Alien"), GameObject.FindWithTag("Robot"));
 		}
 		if(alienNear)
 		{
@@ -136,11 +134,10 @@ public partial class EnemyController: MonoBehaviour
 
 	private bool atTarget(GameObject _obj)
 	{
-		var self = this;
 		// Compares squared distance, so reach is about 1.22 units (square root of 1.5).
 		if(!((transform.position - _obj.transform.position).sqrMagnitude >= 1.5f))
 		{
-			self.facePlayer(currentTarget);
+			facePlayer(currentTarget);
 			return true;
 		}
 		return false;
@@ -148,12 +145,11 @@ public partial class EnemyController: MonoBehaviour
 
 	private void moveTowardsTarget(GameObject obj)
 	{
-		var self = this;
 		animation.Play("walk");
 		// Direction points from target to self, hence the negation when translating.
 		var direction = (transform.position - obj.transform.position).normalized;
 		transform.Translate(-direction * speed * Time.deltaTime, Space.World);
-		self.facePlayer(obj);
+		facePlayer(obj);
 	}
 
 	// check if the enemy is currently playing a hit animation
