@@ -57,9 +57,6 @@ public class NetworkConnectionHandler : MonoBehaviour {
 		}
 	}
 	
-	/// <summary>
-	/// This attribute has to sit directly on the method for the NetworkView to find it by name.
-	/// </summary>
 	[RPC]
 	/// <summary>
 	/// This will update the generic MainCamera by updating the bool which determines if the game can start or not
