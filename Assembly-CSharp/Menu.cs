@@ -22,8 +22,7 @@ public class Menu : MonoBehaviour {
 	private string userName = "";
 	private bool changeUserName = false;
 	/// <summary>
-	/// Only filled from userName in Update, after Confirm is pressed, so an empty string means no
-	/// name has been confirmed yet.
+	/// Left unset: Update fills GUImenu.confirmedUserName, the name that the fight reads.
 	/// </summary>
 	public static string confirmedUserName = "";
 	public string userNameMessage = "";
@@ -33,7 +32,8 @@ public class Menu : MonoBehaviour {
 	public GameObject brute;
 	
 	/// <summary>
-	/// Static, so a choice made here is still set if the menu scene is loaded again.
+	/// Left unset: the Lion and Brute buttons set GUImenu.selectedPlayableCharacter, the fighter
+	/// that the fight spawns.
 	/// </summary>
 	private static GameObject selectedPlayableCharacter;
 	
