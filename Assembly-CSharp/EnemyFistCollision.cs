@@ -56,7 +56,7 @@ public class EnemyFistCollision : MonoBehaviour {
 		   && !hit.gameObject.GetComponent<CharacterControls>().isAttacking
 			)
 		{
-			parent.GetComponent<AudioSource>().audio.Play();
+			parent.GetComponent<AudioSource>().Play();
 			StartCoroutine(hitReactionWait(hit.gameObject.animation[parent.GetComponent<EnemyAI>().hitReactionToPlay].length,hit.gameObject));
 		}
 	}

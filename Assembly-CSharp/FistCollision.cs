@@ -33,7 +33,7 @@ public class FistCollision : MonoBehaviour{
 	void OnTriggerEnter(Collider hit){
 		if (parent.GetComponent<CharacterControls>().isAttacking && collider.enabled && hit.gameObject.name == parent.GetComponent<CharacterControls>().enemy.name){
 			// Plays the clip the attack button assigned.
-			parent.GetComponent<AudioSource>().audio.Play();
+			parent.GetComponent<AudioSource>().Play();
 			if(Network.peerType == NetworkPeerType.Disconnected)
 				hit.gameObject.animation.Play(parent.GetComponent<CharacterControls>().hitReactionToPlay );
 			else
