@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public partial class EnemyController: MonoBehaviour
+public class EnemyController: MonoBehaviour
 {
 	public float speed;
 	public float awayfrom;
